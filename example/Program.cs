@@ -61,12 +61,14 @@ public static class Program {
 			Engine.Send (Car (), "OnCollisionEnter", new Collision { gameObject = Find (arg) });
 			break;
 		case "enter":
-			Engine.contacts.Add ((Car (), Find (arg).GetComponent<Collider> ()));
-			Engine.Send (Car (), "OnTriggerEnter", Find (arg).GetComponent<Collider> ());
-			break;
 		case "exit":
-			Engine.contacts.Remove ((Car (), Find (arg).GetComponent<Collider> ()));
-			Engine.Send (Car (), "OnTriggerExit", Find (arg).GetComponent<Collider> ());
+			var contact = (body: Car (), other: Find (arg).GetComponent<Collider> ());
+			if (words[0] == "enter") {
+				Engine.contacts.Add (contact);
+			} else {
+				Engine.contacts.Remove (contact);
+			}
+			Engine.Send (contact.body, words[0] == "enter" ? "OnTriggerEnter" : "OnTriggerExit", contact.other);
 			break;
 		case "show":
 			Show ();
