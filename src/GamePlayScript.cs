@@ -62,9 +62,9 @@ public class GamePlayScript : MonoBehaviour {
 
 	void Update () {
 		HitText.text = Hits.ToString() + " / " + TotalHits.ToString() ;
-		// Failing needs Hits to equal TotalHits exactly. The toggled isFail is handled by the
-		// block below in the same frame.
-		if (TotalHits == Hits) {
+		// Failing needs Hits to reach TotalHits, once while the fail dialog is hidden. The toggled
+		// isFail is handled by the block below in the same frame.
+		if (Hits >= TotalHits && !FailDia.activeSelf) {
 			isPause = !isPause;
 			isFail = !isFail;
 		}

@@ -191,6 +191,15 @@ public class JobTests {
 		Assert.Contains ("ad: interstitial", Play ("hit Cone2"));
 		Assert.True (Shown ("FailDia"));
 		Assert.Equal (0.0008f, Time.timeScale);
+		// While the hits stay at the limit, the dialog and its interstitial come once.
+		Assert.DoesNotContain ("ad: interstitial", Play ("wait 1"));
+		// Two hits in one frame, from one below the limit to one above it, fail too.
+		Program.Start (4);
+		Play ("hit Cone1", "hit Cone2");
+		Engine.Send (Find ("Car1"), "OnCollisionEnter", new Collision { gameObject = Find ("Cone3") });
+		Play ("hit Cone1");
+		Assert.Equal ("4 / 3", Text ("HitText"));
+		Assert.True (Shown ("FailDia"));
 	}
 
 	[Fact]
