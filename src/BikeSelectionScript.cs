@@ -26,7 +26,7 @@ public class BikeSelectionScript : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		Time.timeScale = 1;
-		Screen.sleepTimeout = -1;
+		Screen.sleepTimeout = SleepTimeout.NeverSleep;
 		ConDia.SetActive (false);
 		NotEDia.SetActive (false);
 		TempFloat = PlayerPrefs.GetFloat ("Coin");

@@ -34,7 +34,7 @@ public class GamePlayScript : MonoBehaviour {
 	void Start () {
 		Time.timeScale = 1;
 		AdManager.instence.InitialAds();
-		Screen.sleepTimeout = -1;
+		Screen.sleepTimeout = SleepTimeout.NeverSleep;
 		Levels [PlayerPrefs.GetInt ("CLevel")].SetActive (true);
 		Cars [PlayerPrefs.GetInt ("Car")].SetActive (true);
 		TotalHits = LevelsHit [PlayerPrefs.GetInt ("CLevel")];

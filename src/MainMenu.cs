@@ -18,7 +18,7 @@ public class MainMenu : MonoBehaviour
         Time.timeScale = 1;
       AdManager.instence.InitialAds();
    
-        Screen.sleepTimeout = -1; //Never Sleep Mode
+        Screen.sleepTimeout = SleepTimeout.NeverSleep; //Never Sleep Mode
 
         if (Loading)
         {

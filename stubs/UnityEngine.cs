@@ -112,6 +112,10 @@ namespace UnityEngine {
 		public static int sleepTimeout;
 	}
 
+	public static class SleepTimeout {
+		public const int NeverSleep = -1;
+	}
+
 	public static class Input {
 		public static bool GetKeyDown (KeyCode key) { return Engine.keys.Contains (key); }
 	}
