@@ -9,7 +9,7 @@ using Xunit;
 // The engine's state is static, so the tests run one at a time.
 [assembly: CollectionBehavior (DisableTestParallelization = true)]
 
-// One test a job of shared/JOBS.md, played through the example's scenes, then the rules they rest on.
+// One test a job, played through the example's scenes, then the rules they rest on.
 public class JobTests {
 	public JobTests () {
 		PlayerPrefs.DeleteAll ();
